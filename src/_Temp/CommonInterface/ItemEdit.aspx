@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="ItemEdit.aspx.cs" Inherits="CommonInterface_ItemEdit" %>
+<html>
+<head><title>修改商品</title></head>
+<body>
+<form runat="server" enctype="multipart/form-data">
+    <asp:Label ID="ShopName" runat="server" />
+    <asp:Label ID="Result_tip" runat="server" ForeColor="Red" /><br />
+    商品名称 <asp:TextBox ID="ItemName" runat="server" MaxLength="80" /><br />
+    原价 <asp:TextBox ID="ListPrice" runat="server" />
+    现价 <asp:TextBox ID="UnitPrice" runat="server" />
+    类别 <asp:DropDownList ID="TypesDropDownList" runat="server" />
+    状态 <asp:DropDownList ID="StatusDropDownList" runat="server" />
+    <asp:CheckBox ID="CheckHot" runat="server" Text="热卖" /><br />
+    图片 <asp:Image ID="ItemImage" runat="server" /> <asp:FileUpload ID="ImgUpload" runat="server" /><br />
+    描述 <asp:TextBox ID="DescTextBox" runat="server" TextMode="MultiLine" /><br />
+    <asp:Button ID="publish_Button" runat="server" Text="保存" OnClick="publish_Button_Click" />
+    <asp:Button ID="btnBack" runat="server" Text="返回" OnClick="btnBack_Click" />
+</form>
+</body>
+</html>

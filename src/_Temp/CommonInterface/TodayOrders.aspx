@@ -1,0 +1,14 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="TodayOrders.aspx.cs" Inherits="CommonInterface_TodayOrders" %>
+<%@ Register Src="~/Controls/OrderDisplay.ascx" TagPrefix="uc" TagName="OrderDisplay" %>
+<html>
+<head><title>今日订单</title></head>
+<body>
+<form runat="server">
+    <asp:Repeater ID="OrdersRepeater" runat="server" OnItemDataBound="OrdersRepeater_ItemDataBound">
+        <ItemTemplate><uc:OrderDisplay ID="OrderDisplay" runat="server" /></ItemTemplate>
+    </asp:Repeater>
+    <asp:Button ID="DeadLineOver" runat="server" Text="截止，准备打印" OnClick="DeadLineOver_Click" />
+    <asp:Button ID="Back" runat="server" Text="返回" OnClick="Back_Click" />
+</form>
+</body>
+</html>
