@@ -16,6 +16,7 @@ public sealed class Site : IDisposable
 
     public Site()
     {
+        Directory.CreateDirectory(Root + "/src/_Temp/App_Data");
         File.Delete(Root + "/src/_Temp/App_Data/TuanStu.db");
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
