@@ -30,7 +30,7 @@ namespace TuanStu.SQLServerDAL
                 {
                     DbParameter parameter = command.CreateParameter();
                     parameter.ParameterName = "@" + property.Name;
-                    parameter.Value = property.GetValue(args, null);
+                    parameter.Value = property.GetValue(args, null) ?? DBNull.Value;
                     command.Parameters.Add(parameter);
                 }
             }
