@@ -163,7 +163,7 @@ namespace TuanStu.SQLServerDAL
                 new { ShopId = shopId, Priority = priority, All = includeDisabled });
         }
 
-        public int InsertAvertisement(AdvertisementInfo info)
+        public int InsertAdvertisement(AdvertisementInfo info)
         {
             return SqlHelper.ExecuteNonQuery(@"INSERT INTO [Advertisement] ([ShopId], [ShopName], [ShopTypeId], [Detail], [Image], [Priority], [StartDate], [EndDate], [Enabled])
                 VALUES (@ShopId, @ShopName, @ShopTypeId, @Detail, @Image, @Priority, @StartDate, @EndDate, @Enabled)", info);

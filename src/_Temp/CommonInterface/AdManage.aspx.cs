@@ -116,7 +116,7 @@ public partial class CommonInterface_AdManage : System.Web.UI.Page
             {
                 advertisement = new Advertisement();
             }
-            if (advertisement.InsertAvertisement(newAd) != 0)
+            if (advertisement.InsertAdvertisement(newAd) != 0)
             {
                 WebUtility.SetCookies(Context, "post_result", "true", 1);
                 Response.Redirect(Request.Url.ToString());
@@ -174,18 +174,18 @@ public partial class CommonInterface_AdManage : System.Web.UI.Page
         {
             Button btnRecover = e.Item.FindControl("Button2") as Button;
 
-            Label PiorityLabel = e.Item.FindControl("lbPriority") as Label;
+            Label PriorityLabel = e.Item.FindControl("lbPriority") as Label;
 
             AdvertisementInfo adInfo = e.Item.DataItem as AdvertisementInfo;
             if (adInfo.Priority >= 5)
             {
-                PiorityLabel.Text = adInfo.Priority == 10 ? "顶级广告" : "首页广告";
+                PriorityLabel.Text = adInfo.Priority == 10 ? "顶级广告" : "首页广告";
                 btnRecover.Visible = false;
                 btnRecover.Enabled = false;
             }
             else
             {
-                PiorityLabel.Text = "店铺广告";
+                PriorityLabel.Text = "店铺广告";
             }
         }
     }
