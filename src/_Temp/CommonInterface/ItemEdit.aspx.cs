@@ -23,7 +23,7 @@ public partial class CommonInterface_ItemEdit : System.Web.UI.Page
 
             try
             {
-                int ItemId = int.Parse(Request.QueryString["id"].ToString().Trim());
+                int ItemId = int.Parse(Request.QueryString["id"].Trim());
                                 itemInfo = new Item().GetItem(ItemId);
 
                 int CurrentShopId = shop.GetShopByBossId(Profile.UserId).ShopId;
@@ -89,7 +89,7 @@ public partial class CommonInterface_ItemEdit : System.Web.UI.Page
         this.UnitPrice.Text = itemInfo.UnitPrice.ToString().Trim();
         this.StatusDropDownList.SelectedValue = itemInfo.Status.ToString();
         this.TypesDropDownList.SelectedValue = itemInfo.TypeId.ToString();
-        this.ItemImage.ImageUrl = itemInfo.Image.ToString().Trim();
+        this.ItemImage.ImageUrl = itemInfo.Image.Trim();
         this.DescTextBox.Text = itemInfo.Descn;
     }
 
@@ -118,14 +118,11 @@ public partial class CommonInterface_ItemEdit : System.Web.UI.Page
             return;
         }
 
-        bool Status = bool.Parse(this.StatusDropDownList.SelectedValue);
-        itemInfo.Status = Status;
+        itemInfo.Status = bool.Parse(this.StatusDropDownList.SelectedValue);
 
-        bool isHot = CheckHot.Checked;
-        itemInfo.Hot = isHot;
+        itemInfo.Hot = CheckHot.Checked;
 
-        int TypeId = int.Parse(this.TypesDropDownList.SelectedValue.Trim());
-        itemInfo.TypeId = TypeId;
+        itemInfo.TypeId = int.Parse(this.TypesDropDownList.SelectedValue.Trim());
 
         if (ImgUpload.HasFile)
         {

@@ -22,7 +22,6 @@ public partial class CommonInterface_NoticeEdit : System.Web.UI.Page
 
     private void Initial()
     {
-        ItemType itemType = new ItemType();
         ShopInfo shopInfo = shop.GetShopByBossId(Profile.UserId);
 
         if (shopInfo == null)
@@ -38,8 +37,6 @@ public partial class CommonInterface_NoticeEdit : System.Web.UI.Page
 
     protected void publish_Button_Click(object sender, EventArgs e)
     {
-        
-        Shop shop = new Shop();
         ShopInfo shopInfo = shop.GetShopByBossId(Profile.UserId);
 
             shopInfo.Notice = WebUtility.InputText(NoticeEditTextBox.Text.Trim(), 250);

@@ -59,8 +59,7 @@ public partial class CommonInterface_ReadyPrint : System.Web.UI.Page
         {
             TuanStu.Controls_OrderDisplay oD = e.Item.FindControl("OrderDisplay") as TuanStu.Controls_OrderDisplay;
             oD.ShowUserNav = true;
-            OrderInfo orderInfo = (OrderInfo)e.Item.DataItem;
-            oD.Order = orderInfo;
+            oD.Order = (OrderInfo)e.Item.DataItem;
         }
     }
 

@@ -71,8 +71,7 @@ public partial class CommonInterface_TodayOrders : System.Web.UI.Page
         {
             TuanStu.Controls_OrderDisplay oD = e.Item.FindControl("OrderDisplay") as TuanStu.Controls_OrderDisplay;
             oD.ShowUserNav = true;
-            OrderInfo orderInfo = (OrderInfo)e.Item.DataItem;
-            oD.Order = orderInfo;
+            oD.Order = (OrderInfo)e.Item.DataItem;
         }
     }
     protected void DeadLineOver_Click(object sender, EventArgs e)
